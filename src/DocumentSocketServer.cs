@@ -1,0 +1,116 @@
+using Finkit.ManicTime.Shared.Logging;
+using System;
+using System.Collections.Generic;
+using System.Timers;
+using Finkit.ManicTime.Shared.DocumentTracking;
+using Finkit.ManicTime.Shared.Helpers;
+using ManicTime.Client.Tracker.EventTracking.Publishers.ApplicationTracking;
+using WebSocketSharp;
+using WebSocketSharp.Server;
+
+namespace Plugins.Socket
+{
+	public class DocumentSocketServer
+	{
+		public static Dictionary<string, string> _mapProcessNames = new Dictionary<string, string>
+		{
+			{
+				"brave",
+				"chrome"
+			}
+		};
+
+		public static Dictionary<string, BrowserMessageContainer> DocumentCache { get; private set; }
+
+		private int _socketPos;
+
+		private WebSocketServer _ws;
+
+		public DocumentSocketServer()
+		{
+			this._socketPos = 3724;
+			DocumentSocketServer.DocumentCache = new Dictionary<string, BrowserMessageContainer>();
+			this._StartServer();
+			Timer timer = new Timer
+			{
+				AutoReset = true,
+				Interval = 5000.0
+			};
+			timer.Elapsed += this._StartServer;
+			timer.Start();
+		}
+
+		public static DocumentInfo GetDocument(string processName)
+		{
+			string text = DictionaryExtensions.GetValueOrDefault<string, string>(DocumentSocketServer._mapProcessNames, processName.ToLower());
+			BrowserMessageContainer browserMessageContainer;
+			if (text == null)
+			{
+				text = processName.ToLower();
+			}
+			browserMessageContainer = DictionaryExtensions.GetValueOrDefault<string, BrowserMessageContainer>(DocumentSocketServer.DocumentCache, text);
+
+			if (browserMessageContainer != null && browserMessageContainer.BrowserMessage.Url != null && browserMessageContainer.IsValid)
+			{
+				Uri uri = UrlHelper.ExtractUrl(browserMessageContainer.BrowserMessage.Url);
+				return new DocumentInfo
+				{
+					DocumentGroupName = uri.Host,
+					DocumentName = uri.ToString(),
+					DocumentType = DocumentTypes.WebSite,
+					Title = browserMessageContainer.BrowserMessage.Title
+				};
+			}
+			return null;
+		}
+
+		public static bool IsPrivate(string processName)
+		{
+			BrowserMessageContainer browserMessageContainer = DictionaryExtensions.GetValueOrDefault<string, BrowserMessageContainer>(DocumentSocketServer.DocumentCache, processName.ToLower());
+			if (browserMessageContainer == null || !browserMessageContainer.IsValid)
+			{
+				return false;
+			}
+			bool? flag = browserMessageContainer.BrowserMessage.IsPrivate;
+			if (!flag.HasValue)
+			{
+				return false;
+			}
+			return flag.Value;
+		}
+
+		private void _StartServer(object sender, ElapsedEventArgs e)
+		{
+			this._StartServer();
+		}
+
+		private void _StartServer()
+		{
+			if (this._ws != null)
+			{
+				return;
+			}
+			for (int i = 0; i < 3; i++)
+			{
+				try
+				{
+					this._ws = new WebSocketServer("ws://localhost:" + (this._socketPos + i));
+					this._ws.Log.Level = LogLevel.Fatal;
+					this._ws.Log.Output = delegate(LogData logData, string str)
+					{
+						ApplicationLog.WriteError(new Exception(logData.ToString()));
+					};
+					this._ws.Start();
+					ApplicationLog.WriteInfo("Socket started on port " + (this._socketPos + i), Array.Empty<object>());
+					this._ws.AddWebSocketService<DocumentExtension>("/document");
+					break;
+				}
+				catch (Exception ex)
+				{
+					ApplicationLog.WriteError(ex);
+					this._ws = null;
+				}
+			}
+		}
+	}
+}

@@ -1,0 +1,13 @@
+using System;
+using ManicTime.Client.Tracker.EventTracking.Publishers.ApplicationTracking;
+
+namespace Plugins.Socket
+{
+	public class SocketStatusProvider : IApplicationStatusProvider
+	{
+		public ApplicationStatus? GetApplicationStatus(ActiveProcess process, IntPtr windowHandle)
+		{
+			return new ApplicationStatus?(DocumentSocketServer.IsPrivate(process.ProcessName) ? ApplicationStatus.Private : ApplicationStatus.Public);
+		}
+	}
+}
