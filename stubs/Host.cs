@@ -30,10 +30,9 @@ namespace Finkit.ManicTime.Shared.Helpers
 {
 	public static class DictionaryExtensions
 	{
-		public static TValue GetValueOrDefault<TKey, TValue>(IDictionary<TKey, TValue> dictionary, TKey key)
+		public static TValue GetValueOrDefault<TKey, TValue>(IReadOnlyDictionary<TKey, TValue> dictionary, TKey key)
 		{
-			TValue value;
-			return dictionary.TryGetValue(key, out value) ? value : default(TValue);
+			return CollectionExtensions.GetValueOrDefault(dictionary, key);
 		}
 	}
 
