@@ -1,5 +1,6 @@
 using Finkit.ManicTime.Shared.Logging;
 using System;
+using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.Timers;
 using Finkit.ManicTime.Shared.DocumentTracking;
@@ -20,7 +21,7 @@ namespace Plugins.Socket
 			}
 		};
 
-		public static Dictionary<string, BrowserMessageContainer> DocumentCache { get; private set; }
+		public static ConcurrentDictionary<string, BrowserMessageContainer> DocumentCache { get; private set; }
 
 		private int _socketPos;
 
@@ -29,7 +30,7 @@ namespace Plugins.Socket
 		public DocumentSocketServer()
 		{
 			this._socketPos = 3724;
-			DocumentSocketServer.DocumentCache = new Dictionary<string, BrowserMessageContainer>();
+			DocumentSocketServer.DocumentCache = new ConcurrentDictionary<string, BrowserMessageContainer>();
 			this._StartServer();
 			Timer timer = new Timer
 			{
@@ -66,7 +67,8 @@ namespace Plugins.Socket
 
 		public static bool IsPrivate(string processName)
 		{
-			BrowserMessageContainer browserMessageContainer = DictionaryExtensions.GetValueOrDefault<string, BrowserMessageContainer>(DocumentSocketServer.DocumentCache, processName.ToLower());
+			string text = DictionaryExtensions.GetValueOrDefault<string, string>(DocumentSocketServer._mapProcessNames, processName.ToLower()) ?? processName.ToLower();
+			BrowserMessageContainer browserMessageContainer = DictionaryExtensions.GetValueOrDefault<string, BrowserMessageContainer>(DocumentSocketServer.DocumentCache, text);
 			if (browserMessageContainer == null || !browserMessageContainer.IsValid)
 			{
 				return false;

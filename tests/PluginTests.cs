@@ -28,7 +28,7 @@ namespace Tests
 		private static BrowserMessageContainer Send(int port, BrowserMessage message)
 		{
 			string key = message.ProcessName.ToLower();
-			DocumentSocketServer.DocumentCache.Remove(key);
+			DocumentSocketServer.DocumentCache.TryRemove(key, out _);
 			BrowserMessageContainer container = null;
 			// The served package drops a connection whose first message comes while it still opens it: then send again.
 			for (int attempt = 0; attempt < 3 && container == null; attempt++)
@@ -86,8 +86,9 @@ namespace Tests
 		[Fact]
 		public void Status_PrivateFromMessageElsePublic()
 		{
-			PluginTests.Send(3724, new BrowserMessage { ProcessName = "opera", Url = "https://example.com/", IsPrivate = true });
-			Assert.Equal(ApplicationStatus.Private, PluginTests.GetStatus("opera"));
+			PluginTests.Send(3724, new BrowserMessage { ProcessName = "chrome", Url = "https://example.com/", IsPrivate = true });
+			Assert.Equal(ApplicationStatus.Private, PluginTests.GetStatus("chrome"));
+			Assert.Equal(ApplicationStatus.Private, PluginTests.GetStatus("brave"));
 			Assert.Equal(ApplicationStatus.Public, PluginTests.GetStatus("notepad"));
 		}
 
