@@ -1,5 +1,3 @@
-using System;
-using System.Runtime;
 using Newtonsoft.Json;
 using WebSocketSharp;
 using WebSocketSharp.Server;

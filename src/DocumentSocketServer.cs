@@ -43,14 +43,12 @@ namespace Plugins.Socket
 
 		public static DocumentInfo GetDocument(string processName)
 		{
-			string text = DictionaryExtensions.GetValueOrDefault<string, string>(DocumentSocketServer._mapProcessNames, processName.ToLower());
-			BrowserMessageContainer browserMessageContainer;
+			string text = DictionaryExtensions.GetValueOrDefault(DocumentSocketServer._mapProcessNames, processName.ToLower());
 			if (text == null)
 			{
 				text = processName.ToLower();
 			}
-			browserMessageContainer = DictionaryExtensions.GetValueOrDefault<string, BrowserMessageContainer>(DocumentSocketServer.DocumentCache, text);
-
+			BrowserMessageContainer browserMessageContainer = DictionaryExtensions.GetValueOrDefault(DocumentSocketServer.DocumentCache, text);
 			if (browserMessageContainer != null && browserMessageContainer.BrowserMessage.Url != null && browserMessageContainer.IsValid)
 			{
 				Uri uri = UrlHelper.ExtractUrl(browserMessageContainer.BrowserMessage.Url);
@@ -67,8 +65,8 @@ namespace Plugins.Socket
 
 		public static bool IsPrivate(string processName)
 		{
-			string text = DictionaryExtensions.GetValueOrDefault<string, string>(DocumentSocketServer._mapProcessNames, processName.ToLower()) ?? processName.ToLower();
-			BrowserMessageContainer browserMessageContainer = DictionaryExtensions.GetValueOrDefault<string, BrowserMessageContainer>(DocumentSocketServer.DocumentCache, text);
+			string text = DictionaryExtensions.GetValueOrDefault(DocumentSocketServer._mapProcessNames, processName.ToLower()) ?? processName.ToLower();
+			BrowserMessageContainer browserMessageContainer = DictionaryExtensions.GetValueOrDefault(DocumentSocketServer.DocumentCache, text);
 			if (browserMessageContainer == null || !browserMessageContainer.IsValid)
 			{
 				return false;
@@ -103,7 +101,7 @@ namespace Plugins.Socket
 						ApplicationLog.WriteError(new Exception(logData.ToString()));
 					};
 					this._ws.Start();
-					ApplicationLog.WriteInfo("Socket started on port " + (this._socketPos + i), Array.Empty<object>());
+					ApplicationLog.WriteInfo("Socket started on port " + (this._socketPos + i));
 					this._ws.AddWebSocketService<DocumentExtension>("/document");
 					break;
 				}

@@ -1,4 +1,5 @@
 using Finkit.ManicTime.Shared.Plugins;
+using ManicTime.Client.Tracker.EventTracking.Publishers.ApplicationTracking;
 
 namespace Plugins.Socket
 {
@@ -7,8 +8,8 @@ namespace Plugins.Socket
 	{
 		public PluginRegistrator(IServiceRegistry serviceRegistry)
 		{
-			serviceRegistry.RegisterInstance<ManicTime.Client.Tracker.EventTracking.Publishers.ApplicationTracking.IDocumentRetreiver>(new SocketDocumentRetreiver());
-			serviceRegistry.RegisterInstance<ManicTime.Client.Tracker.EventTracking.Publishers.ApplicationTracking.IApplicationStatusProvider>(new SocketStatusProvider());
+			serviceRegistry.RegisterInstance<IDocumentRetreiver>(new SocketDocumentRetreiver());
+			serviceRegistry.RegisterInstance<IApplicationStatusProvider>(new SocketStatusProvider());
 		}
 	}
 }

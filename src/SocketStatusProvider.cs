@@ -7,7 +7,7 @@ namespace Plugins.Socket
 	{
 		public ApplicationStatus? GetApplicationStatus(ActiveProcess process, IntPtr windowHandle)
 		{
-			return new ApplicationStatus?(DocumentSocketServer.IsPrivate(process.ProcessName) ? ApplicationStatus.Private : ApplicationStatus.Public);
+			return DocumentSocketServer.IsPrivate(process.ProcessName) ? ApplicationStatus.Private : ApplicationStatus.Public;
 		}
 	}
 }
