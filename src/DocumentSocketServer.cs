@@ -71,12 +71,7 @@ namespace Plugins.Socket
 			{
 				return false;
 			}
-			bool? flag = browserMessageContainer.BrowserMessage.IsPrivate;
-			if (!flag.HasValue)
-			{
-				return false;
-			}
-			return flag.Value;
+			return browserMessageContainer.BrowserMessage.IsPrivate == true;
 		}
 
 		private void _StartServer(object sender, ElapsedEventArgs e)
