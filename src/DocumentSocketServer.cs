@@ -23,13 +23,13 @@ namespace Plugins.Socket
 
 		public static ConcurrentDictionary<string, BrowserMessageContainer> DocumentCache { get; private set; }
 
-		private int _socketPos;
+		private int _socketPort;
 
 		private WebSocketServer _ws;
 
 		public DocumentSocketServer()
 		{
-			this._socketPos = 3724;
+			this._socketPort = 3724;
 			DocumentSocketServer.DocumentCache = new ConcurrentDictionary<string, BrowserMessageContainer>();
 			this._StartServer();
 			Timer timer = new Timer
@@ -43,12 +43,12 @@ namespace Plugins.Socket
 
 		public static DocumentInfo GetDocument(string processName)
 		{
-			string text = DictionaryExtensions.GetValueOrDefault(DocumentSocketServer._mapProcessNames, processName.ToLower());
-			if (text == null)
+			string cacheKey = DictionaryExtensions.GetValueOrDefault(DocumentSocketServer._mapProcessNames, processName.ToLower());
+			if (cacheKey == null)
 			{
-				text = processName.ToLower();
+				cacheKey = processName.ToLower();
 			}
-			BrowserMessageContainer browserMessageContainer = DictionaryExtensions.GetValueOrDefault(DocumentSocketServer.DocumentCache, text);
+			BrowserMessageContainer browserMessageContainer = DictionaryExtensions.GetValueOrDefault(DocumentSocketServer.DocumentCache, cacheKey);
 			if (browserMessageContainer != null && browserMessageContainer.BrowserMessage.Url != null && browserMessageContainer.IsValid)
 			{
 				Uri uri = UrlHelper.ExtractUrl(browserMessageContainer.BrowserMessage.Url);
@@ -65,8 +65,8 @@ namespace Plugins.Socket
 
 		public static bool IsPrivate(string processName)
 		{
-			string text = DictionaryExtensions.GetValueOrDefault(DocumentSocketServer._mapProcessNames, processName.ToLower()) ?? processName.ToLower();
-			BrowserMessageContainer browserMessageContainer = DictionaryExtensions.GetValueOrDefault(DocumentSocketServer.DocumentCache, text);
+			string cacheKey = DictionaryExtensions.GetValueOrDefault(DocumentSocketServer._mapProcessNames, processName.ToLower()) ?? processName.ToLower();
+			BrowserMessageContainer browserMessageContainer = DictionaryExtensions.GetValueOrDefault(DocumentSocketServer.DocumentCache, cacheKey);
 			if (browserMessageContainer == null || !browserMessageContainer.IsValid)
 			{
 				return false;
@@ -89,14 +89,14 @@ namespace Plugins.Socket
 			{
 				try
 				{
-					this._ws = new WebSocketServer("ws://localhost:" + (this._socketPos + i));
+					this._ws = new WebSocketServer("ws://localhost:" + (this._socketPort + i));
 					this._ws.Log.Level = LogLevel.Fatal;
 					this._ws.Log.Output = delegate(LogData logData, string str)
 					{
 						ApplicationLog.WriteError(new Exception(logData.ToString()));
 					};
 					this._ws.Start();
-					ApplicationLog.WriteInfo("Socket started on port " + (this._socketPos + i));
+					ApplicationLog.WriteInfo("Socket started on port " + (this._socketPort + i));
 					this._ws.AddWebSocketService<DocumentExtension>("/document");
 					break;
 				}
